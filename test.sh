@@ -5,8 +5,8 @@ dotnet build src >/dev/null || exit 1
 gcc -shared -fPIC -o bin/libuser32.dll.so stubs/user32.c || exit 1
 export LD_LIBRARY_PATH=$PWD/bin
 pass=0 fail=0
-check() { for i in {1..40}; do eval "$2" && break; sleep .25; done
-    if eval "$2"; then pass=$((pass+1)); else fail=$((fail+1)); echo "FAIL: $1"; fi; }
+check() { for i in {1..40}; do eval "$2" && { pass=$((pass+1)); return; }; sleep .25; done
+    fail=$((fail+1)); echo "FAIL: $1"; }
 
 rm -rf "bin/Put ChocolateDoom Here"
 out=$(mono bin/Program.exe 2>/dev/null)
