@@ -16,19 +16,36 @@ namespace DOOMpad
 
         static void Main(string[] args)
         {
+            // A second manager leaves the running one, its helper and its game alone.
+            var mutex = new Mutex(true, "DOOMpad Manager mutex", out bool createdNew);
+            if (!createdNew)
+            {
+                return;
+            }
+
             // Close leftover game and helper instances so only one helper started from here is
             // running.
             foreach (Process p in Process.GetProcesses())
             {
                 if (p.ProcessName == "chocolate-doom" || p.ProcessName == "testNotepad")
                 {
-                    p.Kill();
+                    try
+                    {
+                        p.Kill();
+                    }
+                    // Already gone, or not ours to end.
+                    catch (InvalidOperationException)
+                    {
+                    }
+                    catch (System.ComponentModel.Win32Exception)
+                    {
+                    }
                 }
             }
 
             Process DOOMpadManagerProcess = null;
 
-            using (var mutex = new Mutex(true, "DOOMpad Manager mutex"))
+            using (mutex)
             {
                 var exeDir = System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location);
                 var DOOMpadDaemonPath = System.IO.Path.Combine(exeDir, "Internal", "testNotepad.exe");
@@ -63,6 +80,7 @@ namespace DOOMpad
                 while (true)
                 {
                     DOOMpadManagerProcess.WaitForExit();
+                    DOOMpadManagerProcess.Dispose();
                     // Short pause after the helper exits, then any game instance it left running
                     // is closed before a fresh helper starts.
                     System.Threading.Thread.Sleep(500);
@@ -70,8 +88,19 @@ namespace DOOMpad
                     {
                         if (p.ProcessName == "chocolate-doom" || p.ProcessName == "testNotepad")
                         {
-                            p.Kill();
+                            try
+                            {
+                                p.Kill();
+                            }
+                            // Already gone, or not ours to end.
+                            catch (InvalidOperationException)
+                            {
+                            }
+                            catch (System.ComponentModel.Win32Exception)
+                            {
+                            }
                         }
+                        p.Dispose();
                     }
                     DOOMpadManagerProcess = System.Diagnostics.Process.Start(DOOMpadDaemonPath, chocolatePath.Replace(' ', '*'));
                     AllowSetForegroundWindow(DOOMpadManagerProcess.Id);
