@@ -25,6 +25,7 @@ check "no file, no game" '! pgrep -f -- -iwad >/dev/null'
 echo "$wad" > $NOTEPAD
 check "WAD starts game" 'grep -qx "chocolate-doom -iwad $wad" $tmp/log && pgrep -f -- -iwad >/dev/null'
 rm $NOTEPAD
+sleep 2 # Mono fails on a process that ends during the sweep
 check "Notepad closed" '! pgrep -f -- -iwad >/dev/null && next=$(helper) && [ "$next" != "$first" ]'
 kill $manager $(helper) $(pgrep -f -- -iwad) 2>/dev/null
 rm -rf $tmp
