@@ -43,7 +43,7 @@ namespace DOOMpad
                 }
             }
 
-            Process DOOMpadManagerProcess = null;
+            Process DOOMpadDaemonProcess = null;
 
             using (mutex)
             {
@@ -69,9 +69,9 @@ namespace DOOMpad
 
                 // Spaces become '*' so the game path reaches the helper as a single argument; the
                 // receiving side has to turn '*' back into spaces.
-                DOOMpadManagerProcess = System.Diagnostics.Process.Start(DOOMpadDaemonPath, chocolatePath.Replace(' ', '*'));
+                DOOMpadDaemonProcess = System.Diagnostics.Process.Start(DOOMpadDaemonPath, chocolatePath.Replace(' ', '*'));
                 // Lets the helper take the foreground, so its windows can come to the front.
-                AllowSetForegroundWindow(DOOMpadManagerProcess.Id);
+                AllowSetForegroundWindow(DOOMpadDaemonProcess.Id);
 
                 string text = "DOOMpad (while it's running) is now part of Notepad!\n\n Open Notepad, then paste in the full path to your WAD file.\n\nHave fun!";
                 MessageBox((IntPtr)0, text, "", 0);
@@ -79,8 +79,8 @@ namespace DOOMpad
                 //wait for any exit
                 while (true)
                 {
-                    DOOMpadManagerProcess.WaitForExit();
-                    DOOMpadManagerProcess.Dispose();
+                    DOOMpadDaemonProcess.WaitForExit();
+                    DOOMpadDaemonProcess.Dispose();
                     // Short pause after the helper exits, then any game instance it left running
                     // is closed before a fresh helper starts.
                     System.Threading.Thread.Sleep(500);
@@ -102,8 +102,8 @@ namespace DOOMpad
                         }
                         p.Dispose();
                     }
-                    DOOMpadManagerProcess = System.Diagnostics.Process.Start(DOOMpadDaemonPath, chocolatePath.Replace(' ', '*'));
-                    AllowSetForegroundWindow(DOOMpadManagerProcess.Id);
+                    DOOMpadDaemonProcess = System.Diagnostics.Process.Start(DOOMpadDaemonPath, chocolatePath.Replace(' ', '*'));
+                    AllowSetForegroundWindow(DOOMpadDaemonProcess.Id);
                 }
             } // releases the mutex
         }
