@@ -73,8 +73,7 @@ namespace DOOMpad
                 // Lets the helper take the foreground, so its windows can come to the front.
                 AllowSetForegroundWindow(DOOMpadDaemonProcess.Id);
 
-                string text = "DOOMpad (while it's running) is now part of Notepad!\n\n Open Notepad, then paste in the full path to your WAD file.\n\nHave fun!";
-                MessageBox((IntPtr)0, text, "", 0);
+                MessageBox(IntPtr.Zero, "DOOMpad (while it's running) is now part of Notepad!\n\n Open Notepad, then paste in the full path to your WAD file.\n\nHave fun!", "", 0);
 
                 //wait for any exit
                 while (true)
